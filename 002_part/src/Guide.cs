@@ -1,0 +1,38 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+
+[Serializable]
+public class Guide : UnityEngine.MonoBehaviour
+{
+	public bool Triggered;
+	
+	public string s  =  "a";
+	
+	public float N  =  1.5f;
+	
+	public virtual void  Start (){
+		Debug.Log(s);
+	}
+	
+	public virtual void  OnTriggerEnter ( UnityEngine.Collider Other  ){
+		if (Other.gameObject.name == "pointer" && !Triggered )
+		{
+			// Set before advancing, so this zone moves the arrow on only once; later entries by
+			// the pointer skip straight to the font size update.
+			Triggered = true;
+			
+			WayToPoint way = ((WayToPoint)Other.GetComponent(typeof(WayToPoint)));
+			
+			way.PointChange();
+			
+			Debug.Log(1);
+		}
+		
+		(((Text)this.gameObject.GetComponent(typeof(Text))) as Text).fontSize = UnityScript.Lang.UnityBuiltins.parseInt(N);
+	}
+	
+	public virtual void  Main (){
+	}
+}
