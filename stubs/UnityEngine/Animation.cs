@@ -17,14 +17,14 @@ namespace UnityEngine
 
 		public AnimationState this[string name] => states.TryGetValue(name, out AnimationState s) ? s : null;
 
-		public bool isPlaying => playing != null;
+		public bool IsPlaying(string clipName) => playing != null && playing.name == clipName;
 
 		public void AddClip(string clipName, float length) => states[clipName] = new AnimationState { name = clipName, length = length };
 
 		public bool Play(string clipName)
 		{
 			playing = this[clipName];
-			return isPlaying;
+			return playing != null;
 		}
 
 		public void CrossFade(string clipName) => Play(clipName);
