@@ -161,7 +161,7 @@ public partial class Game
 			{
 				if (audio.isPlaying)
 				{
-					screen.Append($"\naudio {g.name}: {audio.clip?.name} {audio.time:F2}s");
+					screen.Append($"\naudio {g.name}: {audio.clip?.name} {audio.time:F2}s volume {audio.volume:F2}");
 				}
 				foreach (AudioClip clip in audio.oneShotsPlaying)
 				{

@@ -152,8 +152,7 @@ public class Convert : MonoBehaviour
 		            string[] str = Line.Substring(10).Split(new char[] { ',' });   
 		            NewStartTiming = float.Parse(str[0]);   
 		            BPMChange.Add(new BPMList(NewStartTiming, float.Parse(str[1])));   
-		            BPM = float.Parse(str[1]);   
-		            quarter = (60f / BPM);
+		            quarter = (60f / float.Parse(str[1]));
 					// A BPM change adds a type-4 note at its timing and restarts measure counting
 					// from the new timing.
 					GameNote.Add(new Note(4, NewStartTiming, (NewStartTiming - ((StartMeasure - 1) * quarter * 4)) / (quarter * 4) * Mathf.PI + ((Measure - 1) % 2) * Mathf.PI + Dev, Mathf.PI - (NewStartTiming - ((StartMeasure - 1) * quarter * 4)) / (quarter * 4) * Mathf.PI));
