@@ -105,7 +105,12 @@ public class JobTests : GameTest
 		Run("click CreditsNext", "click CreditsNext", "click CreditsNext", "click CreditsNext");
 		Assert.Contains("image Credits: Credits4", Show());
 		Assert.Contains("text PageText: 4", Show());
-		Run("click CreditsPrev", "click CreditsPrev", "click CreditsPrev", "click CreditsPrev");
+		Run("click CreditsPrev", "click CreditsPrev", "click CreditsPrev", "click CreditsPrev", "click CreditsNext");
+		Assert.Contains("image Credits: Credits2", Show());
+		Run("click CreditsPrev", "click CreditsPrev");
+		Assert.Contains("image Credits: Credits1", Show());
+		Assert.Contains("text PageText: 1", Show());
+		Run("click CreditsNext", "click CreditsClose");
 		Assert.Contains("image Credits: Credits1", Show());
 		Assert.Contains("text PageText: 1", Show());
 	}

@@ -398,7 +398,7 @@ public class SceneManage : MonoBehaviour
 			break;
 		case 2:
 			Credits.GetComponent<Animation>().Play("SettingFade");
-			CreditsPage = 0;
+			ChangeCreditsPage(-CreditsPage);
 			break;
 		default:
 			break;
