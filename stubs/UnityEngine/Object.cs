@@ -88,8 +88,6 @@ namespace UnityEngine
 			scene.Add(this);
 		}
 
-		public bool activeSelf => active;
-
 		public bool activeInHierarchy => active && !destroyed && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
 		/// <summary>
