@@ -22,7 +22,7 @@ namespace UnityEngine
 
 		public static bool operator !=(Object a, Object b) => !(a == b);
 
-		public override bool Equals(object other) => other is Object o ? this == o : other is null && destroyed;
+		public override bool Equals(object other) => other is Object o && this == o;
 
 		public override int GetHashCode() => base.GetHashCode();
 
@@ -34,13 +34,13 @@ namespace UnityEngine
 		/// </summary>
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject source = original is Component c ? c.gameObject : (GameObject)original;
+			GameObject source = (GameObject)original;
 			GameObject copy = source.CopyTree(null);
 			copy.name = source.name + "(Clone)";
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
 			copy.SetActive(true);
-			return original is Component ? copy.GetComponent(original.GetType()) : copy;
+			return copy;
 		}
 
 		/// <summary>
