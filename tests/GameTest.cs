@@ -54,7 +54,7 @@ public abstract class GameTest : IDisposable
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
-	protected string Run(params string[] commands) => string.Concat(commands.Select(c => game.Do(c)));
+	protected void Run(params string[] commands) => Array.ForEach(commands, c => game.Do(c));
 
 	protected string Show(string name = "") => game.Do(("show " + name).Trim());
 

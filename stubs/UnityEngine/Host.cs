@@ -31,12 +31,9 @@ namespace UnityEngine
 				b.started = true;
 				Call(b, "Start");
 			}
-			foreach (MonoBehaviour b in behaviours.Where(b => b.started))
+			foreach (MonoBehaviour b in behaviours.Where(b => b.started && b.enabled && Alive(b)))
 			{
-				if (b.enabled && Alive(b))
-				{
-					Call(b, "Update");
-				}
+				Call(b, "Update");
 			}
 			foreach (MonoBehaviour b in behaviours.Where(Alive))
 			{
