@@ -163,6 +163,7 @@ public partial class Game
 		scene.ResultBackButton = Clicks(Make("ResultBackButton", result), scene.ResultToSongs);
 
 		scene.PauseUI = Group("PauseUI");
+		scene.PauseUI.alpha = 1;
 		hidden.Add(scene.PauseUI.gameObject);
 		Clicks(Make("Resume", scene.PauseUI.gameObject), () => scene.UnPause(2));
 		Clicks(Make("Retry", scene.PauseUI.gameObject), () => scene.UnPause(1));

@@ -264,7 +264,7 @@ public class JobTests : GameTest
 		WaitSong(0.5f);
 		Run("click PauseButton");
 		string screen = Show();
-		Assert.Contains("group PauseUI", screen);
+		Assert.Contains("group PauseUI: 1.00", screen);
 		Assert.Contains("image PauseMask", screen);
 		Assert.DoesNotContain("audio GameManager", screen);
 		Assert.Contains("RGBA(1.00, 1.00, 1.00, 0.50)", Show("Note2(Clone)"));
