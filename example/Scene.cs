@@ -172,7 +172,6 @@ public partial class Game
 		hidden.Add(scene.PauseMask.gameObject);
 
 		scene.TutorialUI = Group("TutorialUI");
-		scene.TutorialUI.alpha = 0;
 		hidden.Add(scene.TutorialUI.gameObject);
 		Tutorial tutorial = scene.TutorialUI.gameObject.AddComponent<Tutorial>();
 		tutorial.TutorialSprite = Enumerable.Range(1, 3).Select(i => new Sprite("Tutorial" + i)).ToArray();
