@@ -138,6 +138,9 @@ public class JobTests : GameTest
 		Run("key W", "down 1 640 300", "move 1 640 500", "up 1", "key W", "wait 2");
 		Assert.Contains("image BG: Song1BG", Show());
 		Assert.Contains("audio Ring: Preview1 2.", Show());
+		Find<CreateSongs>("Ring").Remove();
+		Run("wait 4");
+		Assert.StartsWith("Song2(Clone): active, position " + At(4.9218287 + Math.PI / 2, 10.5), Show("Song2(Clone)"));
 
 		Run("click BackScene", "wait 1.5");
 		Assert.Contains("scene 2", Show());
@@ -348,6 +351,10 @@ public class JobTests : GameTest
 		Run("up 2", "wait 0.1");
 		Assert.Equal(new[] { "(-8.89, -5.00, -9.00)" }, Positions("TouchTrail(Clone)"));
 		Run("up 1", "wait 0.1");
+		Assert.Empty(Positions("TouchTrail(Clone)"));
+		Run("down 1 640 360", "down 2 1280 720", "up 1", "wait 0.1");
+		Assert.Equal(new[] { "(8.89, 5.00, -9.00)" }, Positions("TouchTrail(Clone)"));
+		Run("up 2", "wait 0.1");
 		Assert.Empty(Positions("TouchTrail(Clone)"));
 	}
 

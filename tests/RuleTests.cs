@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -14,10 +15,13 @@ public class RuleTests : GameTest
 	public void ConvertTimesAndPlacesEachNoteType()
 	{
 		Convert convert = Find<Convert>("Converter");
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("") { NumberFormat = { NumberDecimalSeparator = ",", NumberGroupSeparator = "." } };
 		convert.ToConvert(new TextAsset("TITLE:T\nARTIST:A\nMUSICNAME:song1\nCOURSE:2\nLEVEL:5\nBPM:120\nOFFSET:0.5\nTELEPORT:4\nLONGNOTE:8\nSTART\n1234\n5000\nBPMCHANGE:4,240\n0100\nEND") { name = "rules" });
+		CultureInfo.CurrentCulture = culture;
 		Assert.Equal(10, convert.Music.length, 3);
 		Assert.Equal((2, 5, 120f, 0.5f), (convert.Course, convert.lvl, convert.BPM, convert.Offset));
-		var expected = new (int type, float timing, float angle)[] { (1, 0, 0), (2, 0.5f, PI / 4), (3, 1, PI / 2), (4, 1.5f, 3 * PI / 4), (5, 2, 5 * PI / 4), (4, 4, 4 * PI + PI / 4), (1, 4.25f, PI / 2) };
+		var expected = new (int type, float timing, float angle)[] { (1, 0, 0), (2, 0.5f, PI / 4), (3, 1, PI / 2), (4, 1.5f, 3 * PI / 4), (5, 2, 5 * PI / 4), (4, 4, 2 * PI + PI / 4), (1, 4.25f, PI / 2) };
 		Assert.Equal(expected.Length, convert.GameNote.Count);
 		for (int i = 0; i < expected.Length; i++)
 		{
@@ -27,12 +31,24 @@ public class RuleTests : GameTest
 		}
 		Assert.Equal(PI / 4, convert.GameNote[3].Angle2, 4);
 		Assert.Equal(1, convert.GameNote[4].Length, 4);
-		Assert.Equal(-2 * PI, convert.GameNote[5].Angle2, 4);
+		Assert.Equal(0, convert.GameNote[5].Angle2, 4);
 		Assert.Equal((4f, 240f), (convert.BPMChange[0].Timing, convert.BPMChange[0].CurrentBPM));
 
 		convert.Reset();
 		Assert.Empty(convert.GameNote);
 		Assert.Empty(convert.BPMChange);
+
+		// Changes within a measure, to a tempo that is no multiple of the old one, and a second change.
+		convert.ToConvert(new TextAsset("BPM:120\nSTART\n1000\nBPMCHANGE:1,180\n1000\n1000\nBPMCHANGE:3,120\n1000\nEND") { name = "tempo" });
+		float[] timings = { 0, 1, 1, 7 / 3f, 3, 3 }, angles = { 0, PI / 2, PI, 0, PI / 2, PI };
+		Assert.Equal(timings.Length, convert.GameNote.Count);
+		for (int i = 0; i < timings.Length; i++)
+		{
+			Assert.Equal(timings[i], convert.GameNote[i].Timing, 4);
+			Assert.Equal(angles[i], convert.GameNote[i].Angle1, 4);
+		}
+		Assert.Equal(PI / 2, convert.GameNote[1].Angle2, 4);
+		Assert.Equal(PI / 2, convert.GameNote[4].Angle2, 4);
 	}
 
 	[Fact]
@@ -42,9 +58,12 @@ public class RuleTests : GameTest
 		Play();
 		WaitSong(0);
 		Run("key A");
+		WaitSong(2);
+		Run("down 1 1000 300");
 		WaitSong(2.05f);
-		Run("key J", "key F");
+		Run("key J", "key F", "up 1");
 		WaitSong(4.1f);
+		Assert.Equal("no object BAD(Clone)", Show("BAD(Clone)"));
 		Run("down 1 1000 300", "up 1");
 		WaitSong(7);
 		Run("key A", "wait 6");
@@ -64,10 +83,15 @@ public class RuleTests : GameTest
 		Run("click Song1(Clone)");
 		Play();
 		WaitSong(2);
+		Run("down 1 300 300", "click PauseButton", "click Retry", "up 1", "wait 5.1");
+		WaitSong(0);
+		Run("down 1 300 300", "up 1");
+		Assert.Contains("text ComboText: COMBO\\n1", Show());
+		WaitSong(2);
 		Run("down 1 300 300", "wait 0.5", "up 1");
 		Assert.StartsWith("MISS(Clone): active", Show("MISS(Clone)"));
 		Assert.Contains("text ComboText: COMBO\\n0", Show());
-		Assert.Contains("text ScoreText: SCORE : 010000", Show());
+		Assert.Contains("text ScoreText: SCORE : 030000", Show());
 	}
 
 	[Fact]
@@ -119,9 +143,9 @@ public class RuleTests : GameTest
 
 		CreateSongs.CurrentSong = 1;
 		SongSettings.CurrentCourse = 2;
-		foreach (var (value, fullCombo, state, grade, stored, code) in new[] {
-			(90000f, true, "FullCombo", "GradeS", 90000f, 4), (80000f, false, "Clear", "GradeA", 90000f, 4),
-			(70000f, false, null, "GradeB", 90000f, 4), (95000f, false, "Clear", "GradeSS", 95000f, 5), (100000f, false, "AllPerfect", "GradeSSS", 100000f, 6) })
+		foreach (var (value, fullCombo, state, grade, stored, code, best) in new[] {
+			(90000f, true, "FullCombo", "GradeS", 90000f, 4, 2), (80000f, false, "Clear", "GradeA", 90000f, 4, 2),
+			(70000f, false, null, "GradeB", 90000f, 4, 2), (95000f, false, "Clear", "GradeSS", 95000f, 5, 2), (100000f, false, "AllPerfect", "GradeSSS", 100000f, 6, 3) })
 		{
 			score.Reset();
 			score.ScoreSettings();
@@ -134,7 +158,7 @@ public class RuleTests : GameTest
 			Assert.Equal(state != null, score.State.enabled);
 			Assert.Equal(state ?? score.State.sprite?.name, score.State.sprite?.name);
 			Assert.Equal(grade, score.Grade.sprite.name);
-			Assert.Equal((stored, code), (ScoreManage.HighScore[1, 1], ScoreManage.SongGrade[1, 1]));
+			Assert.Equal((stored, code, best), (ScoreManage.HighScore[1, 1], ScoreManage.SongGrade[1, 1], ScoreManage.SongState[1, 1]));
 		}
 	}
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 /// <summary>
 /// Parses a chart: header lines up to "START", then one measure per line up to "END".
@@ -113,12 +114,12 @@ public class Convert : MonoBehaviour
 			
 			if(Line.StartsWith("BPM"))
 			{
-				this.BPM = float.Parse(Line.Substring(4));
+				this.BPM = float.Parse(Line.Substring(4), CultureInfo.InvariantCulture);
 			}
 			
 			if(Line.StartsWith("OFFSET"))
 			{
-				this.Offset = float.Parse(Line.Substring(7));
+				this.Offset = float.Parse(Line.Substring(7), CultureInfo.InvariantCulture);
 			}
 			
 			// TELEPORT and LONGNOTE list per-note values in the order their notes appear in the
@@ -150,15 +151,18 @@ public class Convert : MonoBehaviour
 		        if (Line.StartsWith("BPMCHANGE"))  
 		        {   
 		            string[] str = Line.Substring(10).Split(new char[] { ',' });   
-		            NewStartTiming = float.Parse(str[0]);   
-		            BPMChange.Add(new BPMList(NewStartTiming, float.Parse(str[1])));   
-		            quarter = (60f / float.Parse(str[1]));
+					// The change's place within the last measure, in the old tempo from the old
+					// segment's start.
+					Temp = (float.Parse(str[0], CultureInfo.InvariantCulture) - NewStartTiming - (StartMeasure - 1) * quarter * 4) / (quarter * 4);
+		            NewStartTiming = float.Parse(str[0], CultureInfo.InvariantCulture);   
+		            BPMChange.Add(new BPMList(NewStartTiming, float.Parse(str[1], CultureInfo.InvariantCulture)));   
+		            quarter = (60f / float.Parse(str[1], CultureInfo.InvariantCulture));
 					// A BPM change adds a type-4 note at its timing and restarts measure counting
 					// from the new timing.
-					GameNote.Add(new Note(4, NewStartTiming, (NewStartTiming - ((StartMeasure - 1) * quarter * 4)) / (quarter * 4) * Mathf.PI + ((Measure - 1) % 2) * Mathf.PI + Dev, Mathf.PI - (NewStartTiming - ((StartMeasure - 1) * quarter * 4)) / (quarter * 4) * Mathf.PI));
+					GameNote.Add(new Note(4, NewStartTiming, Temp * Mathf.PI + ((Measure - 1) % 2) * Mathf.PI + Dev, Mathf.PI - Temp * Mathf.PI));
 		            // Keeps the half-circle parity so the next measure continues on the correct
 		            // side.
-		            Measure = StartMeasure % 2;     
+		            Measure = Measure % 2;     
 		            StartMeasure = 0;   
 		        } 
 		        else    
@@ -185,7 +189,7 @@ public class Convert : MonoBehaviour
 		                {   
         					// Teleport values are in sixteenths of π: 4 means π/4 rad, added to
         					// Dev for every later note.
-        					Temp = float.Parse(Tele[TeleCount]) * Mathf.PI / 16;
+        					Temp = float.Parse(Tele[TeleCount], CultureInfo.InvariantCulture) * Mathf.PI / 16;
 		                    GameNote.Add(new Note(4, NewStartTiming + StartMeasure * quarter * 4 + i * quarter * 4 / Line.Length, i * Mathf.PI / Line.Length + (Measure % 2) * Mathf.PI + Dev, Temp));
 		                    Dev += Temp;
 		                    TeleCount++;
@@ -194,7 +198,7 @@ public class Convert : MonoBehaviour
 		                {
         					// Long note length is in sixteenth notes: 8 at 120 BPM gives 8·0.5/4 =
         					// 1 s.
-        					Temp = float.Parse(Long[LongCount]) * quarter / 4;
+        					Temp = float.Parse(Long[LongCount], CultureInfo.InvariantCulture) * quarter / 4;
 		                    GameNote.Add(new Note(NewStartTiming + StartMeasure * quarter * 4 + i * quarter * 4 / Line.Length, i * Mathf.PI / Line.Length + (Measure % 2) * Mathf.PI + Dev, Temp, 5));
 		                    LongCount++;
 		                }   

@@ -166,11 +166,12 @@ public class CreateSongs : MonoBehaviour
 
 	public void Remove()
 	{
-		// Removing the first song shifts every index down, so Angle gains π/2 to keep the others
-		// in place.
+		// Removing the first song shifts every index down, so Angle and its target LerpAngle gain
+		// π/2 to keep the others in place.
 		Destroy(DisplayedSongs[0].gameObject);
 		DisplayedSongs.Remove(DisplayedSongs[0]);
 		Angle += RelativeAngle;
+		LerpAngle += RelativeAngle;
 	}
 
 	public void DisplaySongs()

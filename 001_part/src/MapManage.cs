@@ -222,6 +222,9 @@ public class MapManage : MonoBehaviour {
     /// </summary>
     void CheckPress(int Judge)
     {
+        // A side counts only for a touch that begins in this frame, so an unused one never hits a
+        // later note.
+        LeftTouched = RightTouched = false;
         foreach (Touch t in Input.touches)
         {
             if (t.phase == TouchPhase.Began)
@@ -360,6 +363,7 @@ public class MapManage : MonoBehaviour {
 
         Timer = 0;
         b = t = _t = p = l = 0;
+        Pressing = false;
 
         BPMChangeTiming.Clear();
         Timings.Clear();

@@ -49,14 +49,14 @@ public class SceneManage : MonoBehaviour
 		Ring.audio.loop = true;
 		audio.volume = ValueBGM;
 		Ring.audio.volume = ValueBGM;
-		BGMask.color = new Color(1,1,1,0.6f);
+		BGMask.color = new Color(1,1,1,ValueMask);
 		BackScene.SetActive(false);
 		_CreateMenu = Ring.GetComponent<CreateMenu>();
 		_CreateSongs = Ring.GetComponent<CreateSongs>();
 		VoiceBGM.text = Mathf.Round(ValueBGM * 10f).ToString();
 		VoiceSE.text = Mathf.Round(ValueSE * 10f).ToString();
 		MaskText.text = Mathf.Round(ValueMask * 10f).ToString();
-		OffsetText.text = (ValueOffset >= 0 ? "+" : string.Empty) + ValueOffset.ToString() + "<size=8>ms</size>";
+		OffsetText.text = (ValueOffset >= 0 ? "+" : string.Empty) + Mathf.Round(ValueOffset * 1000f).ToString() + "<size=8>ms</size>";
 		PageText.text = (CreditsPage + 1).ToString();
 		for(int i = 0; i < 3; i++){
 			for(int k = 0; k < 3; k++){

@@ -137,22 +137,22 @@ public class ScoreManage : MonoBehaviour {
 		ScoreResult.text = Score.ToString(fmt);
 
 		// Clear state codes: 3 all perfect, 2 full combo, 1 score above 70000, 0 failed; checked
-		// in that order so the best state wins.
+		// in that order so the best state wins, and the stored state keeps the best one earned.
 		if(Score == 100000){
 			State.enabled = true;
 			State.sprite = StateSprite[0];
-			SongState[CreateSongs.CurrentSong,(SongSettings.CurrentCourse - 1)] = 3;
+			SongState[CreateSongs.CurrentSong,(SongSettings.CurrentCourse - 1)] = System.Math.Max(SongState[CreateSongs.CurrentSong,(SongSettings.CurrentCourse - 1)], 3);
 		}else if(HighestCombo == MaxCombo){
 			State.enabled = true;
 			State.sprite = StateSprite[1];
-			SongState[CreateSongs.CurrentSong,(SongSettings.CurrentCourse - 1)] = 2;
+			SongState[CreateSongs.CurrentSong,(SongSettings.CurrentCourse - 1)] = System.Math.Max(SongState[CreateSongs.CurrentSong,(SongSettings.CurrentCourse - 1)], 2);
 		}else if(Score > 70000){
 			State.enabled = true;
 			State.sprite = StateSprite[2];
-			SongState[CreateSongs.CurrentSong,(SongSettings.CurrentCourse - 1)] = 1;
+			SongState[CreateSongs.CurrentSong,(SongSettings.CurrentCourse - 1)] = System.Math.Max(SongState[CreateSongs.CurrentSong,(SongSettings.CurrentCourse - 1)], 1);
 		}else{
 			State.enabled = false;
-			SongState[CreateSongs.CurrentSong,(SongSettings.CurrentCourse - 1)] = 0;
+			SongState[CreateSongs.CurrentSong,(SongSettings.CurrentCourse - 1)] = System.Math.Max(SongState[CreateSongs.CurrentSong,(SongSettings.CurrentCourse - 1)], 0);
 		}
 
 		if(Score == 100000){

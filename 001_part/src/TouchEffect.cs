@@ -49,6 +49,12 @@ public class TouchEffect : MonoBehaviour {
 			else if(Input.GetTouch(1).phase == TouchPhase.Ended){
 				Destroy(TE2.gameObject);
 			}
+			// When the first finger lifts, this one is touch 0 from the next frame on and keeps its
+			// trail there.
+			if(Input.GetTouch(0).phase == TouchPhase.Ended){
+				TE1 = TE2;
+				TE2 = null;
+			}
 		}
 
 	}
