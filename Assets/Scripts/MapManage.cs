@@ -158,7 +158,7 @@ public class MapManage : MonoBehaviour {
                     // with the spawned portals.
                     if (Types[_t] == 4)
                     {
-                        _Runner.gameObject.transform.Rotate(new Vector3(0, 0, -57.29578f * GetNote.GameNote[_t].Angle2));
+                        _Runner.gameObject.transform.Rotate(new Vector3(0, 0, -Mathf.Rad2Deg * GetNote.GameNote[_t].Angle2));
                         CallNote.DestroyPortal(p);
                         p++;
                     }
@@ -282,7 +282,7 @@ public class MapManage : MonoBehaviour {
                     CallNote.DestroyNote(_t, Judge);
                     _ScoreManage.ScoreUpdate(Types[_t], Judge);
                     _ScoreManage.ComboUpdate(Judge == 3 ? false : true);
-                    _Runner.gameObject.transform.Rotate(new Vector3(0, 0, -57.29578f * GetNote.GameNote[_t].Angle2));
+                    _Runner.gameObject.transform.Rotate(new Vector3(0, 0, -Mathf.Rad2Deg * GetNote.GameNote[_t].Angle2));
                     CallNote.DestroyPortal(p);
                     CallNote.PlaySE(Judge);
                     LeftTouched = RightTouched = false;

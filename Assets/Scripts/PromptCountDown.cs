@@ -23,7 +23,7 @@ public class PromptCountDown : MonoBehaviour
         Prompt = gameObject.transform.GetChild(0).gameObject;
         // Turns the prompt to point along Angle, converting radians to degrees, negated because
         // the angle runs clockwise.
-        Prompt.transform.eulerAngles = new Vector3(0, 0, -57.29578f * Angle);
+        Prompt.transform.eulerAngles = new Vector3(0, 0, -Mathf.Rad2Deg * Angle);
         ren = Prompt.GetComponent<SpriteRenderer>();
     }
 

@@ -25,7 +25,7 @@ public class WayToPoint : UnityEngine.MonoBehaviour
 		
 		// Radians to degrees; the angle is measured from the arrow's local x axis, so rotating by
 		// it each frame turns local +x toward the target.
-		float angle = Mathf.Atan2(localPos.y, localPos.x) * 57.29578f;
+		float angle = Mathf.Atan2(localPos.y, localPos.x) * Mathf.Rad2Deg;
 		
 		transform.Rotate(0, 0, angle);
 	}
