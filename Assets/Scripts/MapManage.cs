@@ -98,11 +98,11 @@ public class MapManage : MonoBehaviour {
         {
             // Ring particles repeat every six beats on this song and every eight beats on the
             // others, first firing after the same interval plus the offsets.
-            InvokeRepeating("InstantiateParticle", (3 + 3) * (60 / BPM) + GetNote.Offset + SceneManage.ValueOffset, (3 + 3) * (60 / BPM));
+            InvokeRepeating("InstantiateParticle", 6 * (60 / BPM) + GetNote.Offset + SceneManage.ValueOffset, 6 * (60 / BPM));
         }
         else
         {
-            InvokeRepeating("InstantiateParticle", (3 + 3 + 2) * (60 / BPM) + GetNote.Offset + SceneManage.ValueOffset, (3 + 3 + 2) * (60 / BPM));
+            InvokeRepeating("InstantiateParticle", 8 * (60 / BPM) + GetNote.Offset + SceneManage.ValueOffset, 8 * (60 / BPM));
         }
 
         Debug.Log(GetNote.Offset + SceneManage.ValueOffset);
@@ -378,7 +378,7 @@ public class MapManage : MonoBehaviour {
             _ScoreManage.Reset();
             _ScoreManage.ScoreSettings();
         }
-        else if (!isRetry)
+        else
         {
             GetNote.Reset();
         }

@@ -100,8 +100,7 @@ public class SceneManage : MonoBehaviour
 			PlayButton.SetActive(true);
 			HighScoreText.gameObject.SetActive(true);
 			HighestState.gameObject.SetActive(true);
-			Color temp = HighScoreText.color;
-			if(temp.a < 1)HighScoreText.color = new Color(0,0,0,HighScoreText.color.a + Time.deltaTime);
+			if(HighScoreText.color.a < 1)HighScoreText.color = new Color(0,0,0,HighScoreText.color.a + Time.deltaTime);
 			// The "000000" format pads the score, so 95000 shows as 095000.
 			HighScoreText.text = "HIGHSCORE" + ScoreManage.HighScore[CreateSongs.CurrentSong,(SongSettings.CurrentCourse - 1)].ToString("000000");
 			// Grade codes 1..6 map onto GradeSprite 5..0; code 0 means never graded and hides the
@@ -320,7 +319,7 @@ public class SceneManage : MonoBehaviour
 	public void ControlVolume(int v){
 		// Each step moves the value by 0.1, clamped to 0..1, and the display shows tenths as whole
 		// numbers.
-		ValueBGM += ((float)1 / 10) * (float)v;
+		ValueBGM += 0.1f * v;
 		if(ValueBGM < 0){
 			ValueBGM = 0;
 		}else if(ValueBGM > 1){
@@ -331,7 +330,7 @@ public class SceneManage : MonoBehaviour
 		Ring.audio.volume = ValueBGM;
 	}
 	public void ControlSE(int v){
-		ValueSE += ((float)1 / 10) * (float)v;
+		ValueSE += 0.1f * v;
 		if(ValueSE < 0){
 			ValueSE = 0;
 		}else if(ValueSE > 1){
@@ -343,7 +342,7 @@ public class SceneManage : MonoBehaviour
 		AudioSource.PlayClipAtPoint(GameManager.GetComponent<MapManage>().PerfectSE,Vector3.zero,ValueSE);
 	}
 	public void ControlMask(int m){
-		ValueMask += ((float)1/10) * (float)m;
+		ValueMask += 0.1f * m;
 		if(ValueMask < 0){
 			ValueMask = 0;
 		}else if(ValueMask > 1){
@@ -355,7 +354,7 @@ public class SceneManage : MonoBehaviour
 	public void ControlOffset(int o){
 		// Steps of 0.01 s; rounding to 3 places stops float drift so the ms label reads cleanly,
 		// such as 0.02 showing "+20ms".
-		ValueOffset += ((float)1 / 100) * (float)o;
+		ValueOffset += 0.01f * o;
 		ValueOffset = (float)System.Math.Round(ValueOffset, 3);
 		if(ValueOffset < -10){
 			ValueOffset = -10;

@@ -95,13 +95,13 @@ public class ScoreManage : MonoBehaviour {
 		}
 
 		// Thresholds are strict: exactly 95% shows GradeA, not GradeMaster.
-		if(Score / 100000 > ((float)95/100)){
+		if(Score / 100000 > 0.95f){
 			HealthBar.gameObject.GetComponent<Image>().sprite = GradeMaster;
 		}
-		else if(Score / 100000 > ((float)90/100)){
+		else if(Score / 100000 > 0.9f){
 			HealthBar.gameObject.GetComponent<Image>().sprite = GradeA;
 		}
-		else if(Score / 100000 > ((float)70/100)){
+		else if(Score / 100000 > 0.7f){
 			HealthBar.gameObject.GetComponent<Image>().sprite = GradeC;
 		}
 		else {

@@ -90,7 +90,6 @@ public class SongSettings : MonoBehaviour {
 		
 		Color c = new Color (1, 1, 1, 0);
 		Diff.color = Course.color = Info.color = c;
-		c = new Color (1, 1, 1, 0);
 		AP.color = FC.color = Clear.color = c;
 	}
 
