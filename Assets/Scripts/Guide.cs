@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 
 [Serializable]
-public class Guide : UnityEngine.MonoBehaviour
+public class Guide : MonoBehaviour
 {
 	public bool Triggered;
 	
@@ -16,23 +16,18 @@ public class Guide : UnityEngine.MonoBehaviour
 		Debug.Log(s);
 	}
 	
-	public virtual void  OnTriggerEnter ( UnityEngine.Collider Other  ){
+	public virtual void  OnTriggerEnter ( Collider Other  ){
 		if (Other.gameObject.name == "pointer" && !Triggered )
 		{
 			// Set before advancing, so this zone moves the arrow on only once; later entries by
 			// the pointer skip straight to the font size update.
 			Triggered = true;
 			
-			WayToPoint way = ((WayToPoint)Other.GetComponent(typeof(WayToPoint)));
-			
-			way.PointChange();
+			Other.GetComponent<WayToPoint>().PointChange();
 			
 			Debug.Log(1);
 		}
 		
-		(((Text)this.gameObject.GetComponent(typeof(Text))) as Text).fontSize = UnityScript.Lang.UnityBuiltins.parseInt(N);
-	}
-	
-	public virtual void  Main (){
+		GetComponent<Text>().fontSize = (int)N;
 	}
 }

@@ -3,17 +3,13 @@ using UnityEngine;
 
 
 [Serializable]
-public class WayToPoint : UnityEngine.MonoBehaviour
+public class WayToPoint : MonoBehaviour
 {
-	public UnityEngine.Transform[] Target;
+	public Transform[] Target = new Transform[5];
 	
-	public UnityEngine.Transform TheTarget;
+	public Transform TheTarget;
 	
 	public int TargetNum;
-	
-	public WayToPoint (){
-		Target = new Transform[5];
-	}
 	
 	public virtual void  Start (){
 		TheTarget = Target[0];
@@ -54,8 +50,5 @@ public class WayToPoint : UnityEngine.MonoBehaviour
 		{
 			TheTarget = Target[4];
 		}
-	}
-	
-	public virtual void  Main (){
 	}
 }

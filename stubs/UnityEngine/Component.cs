@@ -15,8 +15,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-		public Component GetComponent(System.Type type) => gameObject.GetComponent(type);
-
 		public AudioSource audio => gameObject.audio;
 
 		public Animation animation => gameObject.animation;

@@ -136,8 +136,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-
 		public AudioSource audio => GetComponent<AudioSource>();
 
 		public Animation animation => GetComponent<Animation>();
