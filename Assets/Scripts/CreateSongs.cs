@@ -22,8 +22,8 @@ public class CreateSongs : MonoBehaviour
 	private int i;
 	private float LerpAngle;
 	/// <summary>
-	/// 4.9218 rad is about 282°, the selected slot just above the left point; line 245 tests
-	/// against the same value.
+	/// 4.9218 rad is about 282°, the selected slot just above the left point; the fade in
+	/// Update tests against the same value.
 	/// </summary>
 	private float Angle = 4.9218287f;
 	private float RelativeAngle = 1.5707964f; 
@@ -73,8 +73,8 @@ public class CreateSongs : MonoBehaviour
 				BG.sprite = st.SongBG;
 				BGalpha = 0;
 				
-				// Volume restarts at 0 and rises toward SceneManage.ValueBGM at line 291; the new
-				// preview starts 1.5 s later from its StartTime.
+				// Volume restarts at 0 and rises toward SceneManage.ValueBGM further down; the
+				// new preview starts 1.5 s later from its StartTime.
 				audio.Stop();
 				audio.volume = 0;
 				audio.clip = st.Music;
